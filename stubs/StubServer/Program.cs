@@ -36,7 +36,7 @@ IResult Enqueue(string game, List<UserQueueDto> dtos, bool atFront) => OnQueue(g
 {
     foreach (var dto in dtos)
     {
-        if (dto.Id == 0) dto.Id = users.Count == 0 ? 1 : users.Keys.Max() + 1;
+        if (dto.Id == 0) dto.Id = users.Keys.DefaultIfEmpty().Max() + 1;
         users.TryAdd(dto.Id, new User { Id = dto.Id, Server = dto.Server, Account = dto.Account, Password = dto.Password });
     }
     queue.InsertRange(atFront ? 0 : queue.Count, dtos);
@@ -87,7 +87,7 @@ app.MapPost("/api/Computers/{code}/ping", (string code) =>
         var computer = computers.Find(c => c.Code == code);
         if (computer is null)
         {
-            computer = new Computer { Id = computers.Count == 0 ? 1 : computers.Max(c => c.Id) + 1, Code = code };
+            computer = new Computer { Id = computers.Select(c => c.Id).DefaultIfEmpty().Max() + 1, Code = code };
             computers.Add(computer);
         }
         computer.LastWorkingTime = DateTime.Now;
