@@ -139,6 +139,14 @@ namespace ClassLibraryShared.Helpers
 
             // Only writes made through this method are serialized; reads take no lock.
             await fileLock.WaitAsync(); // 確保寫入時不會被其他執行緒影響
+            // If the last writer dropped this entry before we got in, put this lock back, or move
+            // to the one another writer has put there meanwhile.
+            while (FileLocks.GetOrAdd(filePath, fileLock) != fileLock)
+            {
+                fileLock.Release();
+                fileLock = FileLocks.GetOrAdd(filePath, _ => new SemaphoreSlim(1, 1));
+                await fileLock.WaitAsync();
+            }
             try
             {
                 var directory = Path.GetDirectoryName(filePath);
@@ -155,11 +163,13 @@ namespace ClassLibraryShared.Helpers
             {
                 fileLock.Release(); // 釋放鎖定
                 // **嘗試刪除不再使用的 `SemaphoreSlim`**
-                if (fileLock.CurrentCount == 1)
+                if (fileLock.CurrentCount == 1 && fileLock.Wait(0))
                 {
                     // The entry is dropped when the lock is free right after release, so the
-                    // dictionary doesn't keep one semaphore for every path ever written.
-                    FileLocks.TryRemove(filePath, out _);
+                    // dictionary doesn't keep one semaphore for every path ever written. It is
+                    // taken again for that, so no writer holds it while its entry goes.
+                    FileLocks.TryRemove(new KeyValuePair<string, SemaphoreSlim>(filePath, fileLock));
+                    fileLock.Release();
                 }
             }
         }
