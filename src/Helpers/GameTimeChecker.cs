@@ -64,12 +64,12 @@ namespace ClassLibraryShared.Helpers
             var time = now.TimeOfDay;
 
             // Windows are 12:00 up to 13:00 and 20:00 up to 21:00, end exclusive.
-            bool isInKarmaTime =
+            bool isInEventTime =
                 (time >= new TimeSpan(12, 0, 0) && time < new TimeSpan(13, 0, 0)) ||
                 (time >= new TimeSpan(20, 0, 0) && time < new TimeSpan(21, 0, 0));
 
             // 判斷是否為關寧場開啟之日（週二、週四休場）
-            return day != DayOfWeek.Tuesday && day != DayOfWeek.Thursday && isInKarmaTime;
+            return day != DayOfWeek.Tuesday && day != DayOfWeek.Thursday && isInEventTime;
         }
 
         /// <summary>
